@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace LANRAREL.interfaces
+{
+    public interface IConnectivityService
+    {
+        Task ForceUseWifi();
+    }
+}

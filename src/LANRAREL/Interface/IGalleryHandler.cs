@@ -1,0 +1,7 @@
+namespace LANRAREL.interfaces
+{
+    public interface IGalleryHandler
+    {
+        void OpenGallery();
+    }
+}

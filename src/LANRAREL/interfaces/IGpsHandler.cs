@@ -1,0 +1,8 @@
+namespace LANRAREL.interfaces
+{
+    public interface IGpsHandler
+    {
+        void EnableGps(); 
+        bool IsGpsEnabled();
+    }
+}
