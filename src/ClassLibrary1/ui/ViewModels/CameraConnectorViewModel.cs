@@ -105,7 +105,7 @@ namespace LANRAREL.ui.viewModels
                
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await navigator.NavigateToAsync(new StreamingPage(desiredNetwork), shouldAnimate: true);
+                    await navigator.NavigateToAsync(new StreamingPage(desiredNetwork), animate: true);
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         navigator.RemoveCurrentPageFromStack();

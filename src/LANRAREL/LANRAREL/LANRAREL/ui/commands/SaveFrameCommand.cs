@@ -94,7 +94,7 @@ namespace LANRAREL.ui.commands
                         }
                         else
                         {
-                            String message = String.Format(Translator.GetText("alertNotEnoughSpaceText"), ByteFormatter.Format(frameSize));
+                            String message = String.Format(Translator.GetText("notEnoughSpaceText"), ByteFormatter.Format(frameSize));
                             UserDialogs.Instance.Toast(new ToastConfig(message));
                         }
                     }
