@@ -25,6 +25,7 @@ namespace LANRAREL.classes
             fileAccessor = Xamarin.Forms.DependencyService.Get<IFileAccessor>();
             sb = new StringBuilder();
             locker = new object();
+            CheckIsDebug();
         }
 
         [System.Diagnostics.Conditional("DEBUG")]
@@ -108,10 +109,18 @@ namespace LANRAREL.classes
 
                 await CreateDirsAsync();
                 bool hasPermissions = await helpers.utils.PermissionHelper.HasPermissionAsync(Permission.Storage);
+                string lines;
 
                 lock (locker)
                 {
+                    lines = sb.ToString();
                     sb.Clear();
+                }
+
+                if (hasPermissions)
+                {
+                    await fileAccessor.EnusreFileExistsAsync(logFilePath);
+                    await fileAccessor.WriteToFileAsync(logFilePath, lines);
                 }
 
             }
