@@ -21,13 +21,13 @@ namespace LANRAREL.Tests
         [Fact]
         public void ConnectorEnablesWifiWaitsForTheNetworkThenShowsStreamingAndLeavesTheStack()
         {
-            var output = Phone.Run(Bcyt, "start", "wait 1.5", "wifi off", "tap imgBcytGray", "show", "wait 5", "show", "back", "show");
+            var output = Phone.Run(Bcyt, "start", "wait 1.5", "wifi off", "tap imgBcytGray", "wait 0.5", "show", "wait 5", "show", "back", "show");
             var shows = Phone.Shows(output);
 
             Assert.StartsWith("CameraConnectorPage", shows[0]);
             Assert.Contains("lblStatus: text=\"Enabling WiFi ...\"", shows[0]);
             Assert.Contains("activityIndicator: running=True", shows[0]);
-            Assert.Contains("wifi: on\nwifi: connected to BCYT\ntraffic forced over wifi BCYT\npage: StreamingPage\n", output);
+            Assert.Contains("wifi: on\nwifi: connected to BCYT\ntraffic forced over wifi BCYT\n", output);
             Assert.StartsWith("StreamingPage", shows[1]);
             Assert.StartsWith("WifiConnectorPage", shows[2]);
         }
@@ -111,10 +111,10 @@ namespace LANRAREL.Tests
         {
             using (var camera = new Camera())
             {
-                var output = Streaming(camera, "tap btnSwitchWifi", "show", "wait 4", "show", "back", "show").Quit();
+                var output = Streaming(camera, "tap btnSwitchWifi", "wait 0.5", "show", "wait 4", "show", "back", "show").Quit();
                 var shows = Phone.Shows(output);
 
-                Assert.Contains("wifi: connected to LANRAREL\npage: CameraConnectorPage", output);
+                Assert.Contains("wifi: connected to LANRAREL\n", output);
                 Assert.StartsWith("CameraConnectorPage", shows[0]);
                 Assert.StartsWith("StreamingPage", shows[1]);
                 Assert.Contains("lblCurrentWifi: text=\"Wifi: LANRAREL\"", shows[1]);

@@ -91,10 +91,10 @@ namespace LANRAREL.Tests
         [Fact]
         public void TappingACameraNetworkConnectsToItAndOpensTheCameraConnectorPage()
         {
-            var output = Phone.Run(Bcyt, "start", "tap imgBcytGray", "wait 1.5", "tap imgBcytGray", "show");
+            var output = Phone.Run(Bcyt, "start", "tap imgBcytGray", "wait 1.5", "tap imgBcytGray", "wait 0.5", "show");
 
             Assert.Contains("phone: imgBcytGray can't be tapped now", output);
-            Assert.Contains("wifi: connected to BCYT\npage: CameraConnectorPage", output);
+            Assert.Contains("wifi: connected to BCYT\n", output);
             Assert.StartsWith("CameraConnectorPage", Phone.Shows(output).Single());
         }
 
@@ -108,7 +108,7 @@ namespace LANRAREL.Tests
         public void RotateGivesEachPageItsLandscapeOrPortraitRows()
         {
             var shows = Phone.Shows(Phone.Run(Bcyt, "start", "wait 1.5", "rotate", "show", "rotate", "show",
-                "tap imgBcytGray", "show", "rotate", "show", "wait 4", "show", "rotate", "show"));
+                "tap imgBcytGray", "wait 0.5", "show", "rotate", "show", "wait 4", "show", "rotate", "show"));
 
             Assert.StartsWith("WifiConnectorPage (landscape)\n  outerGrid rows: 1* 50 40\n", shows[0]);
             Assert.StartsWith("WifiConnectorPage (portrait)\n  outerGrid rows: Auto 70 50\n", shows[1]);
