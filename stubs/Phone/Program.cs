@@ -131,6 +131,8 @@ namespace Phone
 
         static void RunCommand(string[] words)
         {
+            if (app == null && (words[0] == "show" || words[0] == "tap" || words[0] == "back"))
+                throw new ArgumentException("the app isn't started");
             switch (words[0])
             {
                 case "net":
