@@ -143,7 +143,7 @@ namespace Phone
 
     class FileAccessor : IFileAccessor
     {
-        public Task EnusreFileExistsAsync(string path)
+        public Task EnsureFileExistsAsync(string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             if (!File.Exists(path))

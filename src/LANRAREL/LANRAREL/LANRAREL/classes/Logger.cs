@@ -119,7 +119,7 @@ namespace LANRAREL.classes
 
                 if (hasPermissions)
                 {
-                    await fileAccessor.EnusreFileExistsAsync(logFilePath);
+                    await fileAccessor.EnsureFileExistsAsync(logFilePath);
                     await fileAccessor.WriteToFileAsync(logFilePath, lines);
                 }
 

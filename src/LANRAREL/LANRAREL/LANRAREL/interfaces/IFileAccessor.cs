@@ -5,7 +5,7 @@ namespace LANRAREL.interfaces
 {
     public interface IFileAccessor
     {
-        Task EnusreFileExistsAsync(string path);
+        Task EnsureFileExistsAsync(string path);
         Task WriteToFileAsync(String path, String text);
     }
 }

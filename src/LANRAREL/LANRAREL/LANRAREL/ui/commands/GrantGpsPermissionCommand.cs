@@ -9,12 +9,12 @@ namespace LANRAREL.ui.commands
     class GrantGpsPermissionCommand : Command
     {
         static WifiConnectorViewModel vm;
-        public GrantGpsPermissionCommand(WifiConnectorViewModel vm) : base(async () => await GrandGpsPermissionAsync())
+        public GrantGpsPermissionCommand(WifiConnectorViewModel vm) : base(async () => await GrantGpsPermissionAsync())
         {
             GrantGpsPermissionCommand.vm = vm;
         }
 
-        private static async Task GrandGpsPermissionAsync()
+        private static async Task GrantGpsPermissionAsync()
         {
             if(await PermissionHelper.CheckLocationPermissionAsync())
             {

@@ -94,7 +94,7 @@ namespace LANRAREL.ui.viewModels
             Model.Status = Translator.GetText("connectingToWifi");
             StartWifiTimer();
             Logger.Log(LogLevel.Information, "ensuring network connectivity ...");
-            await EnusreNetworkConnectivityAsync(ensuringNetworkTokenSrc.Token);
+            await EnsureNetworkConnectivityAsync(ensuringNetworkTokenSrc.Token);
 
             if (!ensuringNetworkTokenSrc.Token.IsCancellationRequested)
             {
@@ -114,7 +114,7 @@ namespace LANRAREL.ui.viewModels
             }
         }
 
-        public Task EnusreNetworkConnectivityAsync(CancellationToken cancellationToken)
+        public Task EnsureNetworkConnectivityAsync(CancellationToken cancellationToken)
         {
             return Task.Factory.StartNew(() =>
             {
@@ -129,7 +129,7 @@ namespace LANRAREL.ui.viewModels
                 }
                 catch (OperationCanceledException e)
                 {
-                    Logger.Log(LogLevel.Warning, $"EnusreNetworkConnectivityAsync: {e.Message}");
+                    Logger.Log(LogLevel.Warning, $"EnsureNetworkConnectivityAsync: {e.Message}");
                 }
             }
             , cancellationToken);

@@ -6,11 +6,11 @@ namespace LANRAREL.classes.helpers.utils
 {
     static class Translator
     {
-        private static TranslateExtension tranlateExtension = new TranslateExtension();
+        private static TranslateExtension translateExtension = new TranslateExtension();
         public static string GetText(string key)
         {
-            tranlateExtension.Text = key;
-            return tranlateExtension.ProvideValue(null).ToString();
+            translateExtension.Text = key;
+            return translateExtension.ProvideValue(null).ToString();
         }
     }
 }
