@@ -12,7 +12,7 @@ namespace LANRAREL.classes.helpers.extensions
     public class TranslateExtension : IMarkupExtension
     {
         private readonly CultureInfo ci;
-        private const string ResourceId = "LANRAREL.translations.AppResources";
+        private const string ResourceId = "LANRAREL.Translations.AppResources";
         public string Text { get; set; }
         public TranslateExtension()
         {
