@@ -32,8 +32,7 @@ namespace LANRAREL.classes.helpers.extensions
                 ResourceManager resourceManager = new ResourceManager(ResourceId,
                     typeof(TranslateExtension).GetTypeInfo().Assembly);
 
-                string text = resourceManager.GetString(Text, ci).Replace(@"\n", Environment.NewLine);
-                return text;
+                return resourceManager.GetString(Text, ci).Replace(@"\n", Environment.NewLine);
             }
         }
     }
